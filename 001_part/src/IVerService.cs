@@ -1,5 +1,6 @@
 using System.IO;
 using System.ServiceModel;
+using updateData;
 
 namespace 语音合成助手
 {

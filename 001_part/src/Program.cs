@@ -4,6 +4,7 @@ using System.ServiceModel;
 using System.Windows.Forms;
 using CommUtils;
 using Guna.UI2.WinForms;
+using updateData;
 
 namespace 语音合成助手
 {
@@ -29,9 +30,9 @@ namespace 语音合成助手
         }
 
         /// <summary>
-        /// 获取版本序列化好的模型
+        /// 获取版本序列化好的模型,返回OK才允许运行主程序,开始升级时返回Cancel
         /// </summary>
-        private static void GetVer()
+        internal static DialogResult GetVer()
         {
             VerModel test = null;
             if (!File.Exists("ver.data"))//没有该文件所以更新
@@ -73,17 +74,16 @@ namespace 语音合成助手
                     tt.ServerRA = "";
                     File.WriteAllText("ver.data", JsonHelper.ToJson(tt));
                     System.Diagnostics.Process.Start("updateData.exe");
-                    Application.Exit();
-                    return;
+                    return DialogResult.Cancel;
                 }
                 else
                 {
-                    Application.Run(new frmMain());
+                    return DialogResult.OK;
                 }
             }
             else
             {
-                Application.Run(new frmMain());
+                return DialogResult.OK;
             }
         }
     }

@@ -204,13 +204,14 @@ namespace 语音合成助手
                 // 开始合并
                 List<string> temp = new List<string>();//临时存储,保存成功后删除这些临时文件
                 string dir = AppDomain.CurrentDomain.BaseDirectory;
+                Directory.CreateDirectory(dir + "temp");
                 for (int i = 0; i < ssmls.Count; i++)
                 {
                     CreatAudio(ssmls[i], dir + $"temp\\{i}.data");
                     temp.Add(dir + $"temp\\{i}.data");
                     CreateAudioState?.Invoke(i + 1, ssmls.Count);
                 }
-                FileStream sw = new FileStream(outfile, FileMode.OpenOrCreate);
+                FileStream sw = new FileStream(outfile, FileMode.Create);
                 CommUtils.AudioMixHelper.CombineMp3ToMp3Finish += () =>
                 {
                     for (int i = 0; i < temp.Count; i++)
