@@ -15,7 +15,7 @@ namespace Stubs
 {
     public class Server : IVerService
     {
-        private static readonly string data = AppDomain.CurrentDomain.BaseDirectory + "data/";
+        private static readonly string data = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data/");
 
         static void Main()
         {
