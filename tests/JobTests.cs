@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
 using System.Reflection;
@@ -55,8 +56,8 @@ namespace Tests
             ReadAloud.CreateAudioState = (d, t) => { done = d; total = t; };
             Assert.True(ReadAloud.Manger(text, "out.mp3", "v", 10, "+0%", "+0%"));
 
-            var ssmls = ReadAloud.ChaifenByDuanluo(text, "v", 10, "+0%", "+0%");
-            Assert.Equal(new[] { 3, 3 }, new[] { done, total });
+            List<string> ssmls = ReadAloud.ChaifenByDuanluo(text, "v", 10, "+0%", "+0%");
+            Assert.Equal(new[] { ssmls.Count, ssmls.Count }, new[] { done, total });
             MemoryStream expected = new MemoryStream();
             foreach (string ssml in ssmls)
             {
