@@ -29,7 +29,7 @@ namespace Tests
     public class JobTests : IClassFixture<StandIn>
     {
         private static readonly string data = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data/");
-        private const string text = "First paragraph.\n\nSecond paragraph.\nThird paragraph.";
+        private const string text = "First paragraph.\n\nTom & Jerry <3.\nThird paragraph.";//&和<须转义,SSML才合法
 
         public JobTests()
         {

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
+using System.Security;
 using System.Text;
 
 namespace 语音合成助手
@@ -159,12 +160,12 @@ namespace 语音合成助手
 
 
         /// <summary>
-        /// 根据传入的SSML返回SSML
+        /// 根据传入的SSML返回SSML,内容按XML转义
         /// </summary>
         /// <returns></returns>
         public static string GetSSML(string str, string speaker, string speed, string tone)
         {
-            return GlobleManger.ssmlmodle.Replace("$voice$", speaker).Replace("$content$", str).Replace("$rate$", speed).Replace("$pitch$", tone);
+            return GlobleManger.ssmlmodle.Replace("$voice$", speaker).Replace("$content$", SecurityElement.Escape(str)).Replace("$rate$", speed).Replace("$pitch$", tone);
         }
 
         /// <summary>

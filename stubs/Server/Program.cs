@@ -7,6 +7,7 @@ using System.Net;
 using System.ServiceModel;
 using System.Threading;
 using System.Threading.Tasks;
+using System.Xml;
 using CommUtils;
 using updateData;
 using 语音合成助手;
@@ -54,7 +55,7 @@ namespace Stubs
         }
 
         /// <summary>
-        /// 令牌不符时返回401,否则把SSML合成为MP3(单声道,24kHz,48kbit/s)返回
+        /// 令牌不符时返回401,SSML不是合法的XML时返回400,否则把SSML合成为MP3(单声道,24kHz,48kbit/s)返回
         /// </summary>
         private static void Tts(HttpListenerContext context)
         {
@@ -64,6 +65,20 @@ namespace Stubs
                 context.Response.Close();
                 return;
             }
+            MemoryStream ssml = new MemoryStream();
+            context.Request.InputStream.CopyTo(ssml);
+            ssml.Position = 0;
+            try
+            {
+                new XmlDocument().Load(ssml);
+            }
+            catch (XmlException)
+            {
+                context.Response.StatusCode = 400;
+                context.Response.Close();
+                return;
+            }
+            ssml.Position = 0;
             ProcessStartInfo info = new ProcessStartInfo("sh", "-c \"espeak-ng -m --stdout | lame --quiet -t -m m --resample 24 -b 48 - -\"")
             {
                 UseShellExecute = false,
@@ -72,7 +87,7 @@ namespace Stubs
             };
             using (Process process = Process.Start(info))
             {
-                context.Request.InputStream.CopyToAsync(process.StandardInput.BaseStream).ContinueWith(t => process.StandardInput.Close());
+                ssml.CopyToAsync(process.StandardInput.BaseStream).ContinueWith(t => process.StandardInput.Close());
                 process.StandardOutput.BaseStream.CopyTo(context.Response.OutputStream);
                 process.WaitForExit();
             }
