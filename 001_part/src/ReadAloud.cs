@@ -213,8 +213,10 @@ namespace 语音合成助手
                     CreateAudioState?.Invoke(i + 1, ssmls.Count);
                 }
                 FileStream sw = new FileStream(outfile, FileMode.Create);
-                CommUtils.AudioMixHelper.CombineMp3ToMp3Finish += () =>
+                Action finish = null;
+                finish = () =>
                 {
+                    CommUtils.AudioMixHelper.CombineMp3ToMp3Finish -= finish;//只处理本次合并
                     for (int i = 0; i < temp.Count; i++)
                     {
                         if (File.Exists(temp[i]))
@@ -223,6 +225,7 @@ namespace 语音合成助手
                         }
                     }
                 };
+                CommUtils.AudioMixHelper.CombineMp3ToMp3Finish += finish;
                 //开始合并
                 CommUtils.AudioMixHelper.CombineMp3ToMp3(temp.ToArray(), sw);
                 return true;
