@@ -25,8 +25,7 @@ namespace 语音合成助手
             //TLS1.1	SecurityProtocolType.Tls11
             //TLS1.2	SecurityProtocolType.Tls12
             ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;//这句很重要，必须增加，否则服务器401无权限
-            string ssml1 = ssml;
-            byte[] bytes = Encoding.UTF8.GetBytes(ssml1);
+            byte[] bytes = Encoding.UTF8.GetBytes(ssml);
             HttpWebRequest webRequest1 = (HttpWebRequest)HttpWebRequest.Create(GlobleManger.serverRa);
 
             webRequest1.Headers.Add("format", "audio-24khz-48kbitrate-mono-mp3");
@@ -59,15 +58,12 @@ namespace 语音合成助手
                 {
                     int bufferSingle = 1024;
                     byte[] resultBytes = new byte[bufferSingle];
-                    Stream stream;
-
-                    stream = resp1.GetResponseStream();
-                    int lenght = 0;
-                    lenght = stream.Read(resultBytes, 0, bufferSingle);
-                    while (lenght > 0)
+                    Stream stream = resp1.GetResponseStream();
+                    int length = stream.Read(resultBytes, 0, bufferSingle);
+                    while (length > 0)
                     {
-                        sw.Write(resultBytes, 0, lenght);
-                        lenght = stream.Read(resultBytes, 0, bufferSingle);
+                        sw.Write(resultBytes, 0, length);
+                        length = stream.Read(resultBytes, 0, bufferSingle);
                     }
 
                     stream.Close();
