@@ -34,14 +34,14 @@ namespace 语音合成助手
         /// </summary>
         internal static DialogResult GetVer()
         {
-            VerModel test = null;
+            VerModel localVer = null;
             if (!File.Exists("ver.data"))//没有该文件所以更新
             {
-                test = new VerModel() { Ver = "0.0", VerContent = "发现最新版本,原项目可能无法使用,是否更新?!" };
+                localVer = new VerModel() { Ver = "0.0", VerContent = "发现最新版本,原项目可能无法使用,是否更新?!" };
             }
             else
             {
-                test = JsonHelper.ToObject<VerModel>(File.ReadAllText("ver.data"));
+                localVer = JsonHelper.ToObject<VerModel>(File.ReadAllText("ver.data"));
             }
             string mac = new SysHelper().GetMacByIpConfig();
             NetTcpBinding netTcpBinding = new NetTcpBinding();
@@ -49,30 +49,30 @@ namespace 语音合成助手
             netTcpBinding.MaxReceivedMessageSize = 20971520L;
             ChannelFactory<IVerService> channelFactory = new ChannelFactory<IVerService>(netTcpBinding, "net.tcp://tts.example:4001/ver/nettcp");
             IVerService srv = channelFactory.CreateChannel();
-            VerModel tt = srv.GetVerModel(mac);
-            GlobleManger.serverRa = tt.ServerRA;
-            GlobleManger.serverRaToken = tt.ServerRAToken;
-            GlobleManger.serverTTsToken = tt.ServerTTSToken;
-            GlobleManger.serverAzure = tt.ServerAzure;
-            GlobleManger.serverAzureToken = tt.ServerAzureToken;
-            GlobleManger.serverTTs = tt.ServerTTS;
-            if (test.Ver != tt.Ver)
+            VerModel serverVer = srv.GetVerModel(mac);
+            GlobleManger.serverRa = serverVer.ServerRA;
+            GlobleManger.serverRaToken = serverVer.ServerRAToken;
+            GlobleManger.serverTTsToken = serverVer.ServerTTSToken;
+            GlobleManger.serverAzure = serverVer.ServerAzure;
+            GlobleManger.serverAzureToken = serverVer.ServerAzureToken;
+            GlobleManger.serverTTs = serverVer.ServerTTS;
+            if (localVer.Ver != serverVer.Ver)
             {
                 Guna2MessageDialog frm = new Guna2MessageDialog();
-                frm.Text = tt.VerContent;
-                frm.Caption = tt.PushDate;
+                frm.Text = serverVer.VerContent;
+                frm.Caption = serverVer.PushDate;
                 frm.Style = MessageDialogStyle.Dark;
                 frm.Icon = MessageDialogIcon.Warning;
                 frm.Buttons = MessageDialogButtons.OKCancel;
                 if (frm.Show() == DialogResult.OK)
                 {
-                    tt.ServerTTS = "";
-                    tt.ServerAzure = "";
-                    tt.ServerAzureToken = "";
-                    tt.ServerRAToken = "";
-                    tt.ServerTTSToken = "";
-                    tt.ServerRA = "";
-                    File.WriteAllText("ver.data", JsonHelper.ToJson(tt));
+                    serverVer.ServerTTS = "";
+                    serverVer.ServerAzure = "";
+                    serverVer.ServerAzureToken = "";
+                    serverVer.ServerRAToken = "";
+                    serverVer.ServerTTSToken = "";
+                    serverVer.ServerRA = "";
+                    File.WriteAllText("ver.data", JsonHelper.ToJson(serverVer));
                     System.Diagnostics.Process.Start("updateData.exe");
                     return DialogResult.Cancel;
                 }
